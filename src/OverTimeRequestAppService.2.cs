@@ -17,7 +17,7 @@ using Models.Workflow.ViewModels.StartTask;
 using SharedKernel.Enums;
 using SharedKernel.Global;
 using DALTATO.ExtensionMethods;
-using DALTATO.ExtensionMethods.Paging;
+using SST.ExtensionMethods.Paging;
 using DALTATO.Firebase._FirebaseServices;
 using System;
 using System.Threading.Tasks;

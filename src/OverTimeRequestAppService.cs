@@ -26,11 +26,23 @@ using BLL.Workflow._IAppServices.AdministrativeRequests;
 using Exceptions;
 using Configurations;
 using BLL.Workflow._IAppServices;
+using DAL.Workflow._ModelRepositories.AdministrativeRequests;
 
 namespace BLL.Workflow.AppServices.AdministrativeRequests
 {
     public partial class OverTimeRequestAppService : WFCommonRequestFunctions, IOverTimeRequestAppService, ILogData, ISendMailData
     {
+        private readonly Repository<ToBeApprovedOverTimeRequest> tobeApprovedOverTimeRequestRepo;
+
+        public OverTimeRequestAppService(Repository<WorkflowRequest> workflowRequestRepository, Repository<Employee> employeeRepository, Repository<ToBeApprovedOverTimeRequest> tobeApprovedOverTimeRequestRepo, OverTimeRequestRepository repository, IMapper mapper)
+            : base(workflowRequestRepository, employeeRepository, mapper)
+        {
+            this.tobeApprovedOverTimeRequestRepo = tobeApprovedOverTimeRequestRepo;
+            Repository = repository;
+        }
+
+        public OverTimeRequestRepository Repository { get; }
+
         /// <summary>
         /// Builds one page of approved overtime requests that the submitter may see. Filtering is
         /// done in memory after loading every approved overtime workflow request.
@@ -64,6 +76,7 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
             // When search.State is null, the filtered include keeps every approval.
             var request = await workflowRequestRepository.GetAll().AsNoTracking().Where(x => x.Status == RequestStatusEnum.Approved && x.WorkflowRequestType.Code == WorkflowRequestTypesCodeValues.OverTimeRequest)
                 .Include(x => x.WorkflowRequestApprovals.Where(m => search.State.HasValue ? search.State.ToString() == m.State.ToString() : true))
+                .Include(x => x.Employee)
                 .Include(x => x.AdministrativeOverTimeWorkflowRequest)
                 .Include(x => x.WorkflowRequestViolations.Where(x => x.IsActive))
                 .Include(x => x.OverTimeRequest)
@@ -82,8 +95,11 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
                 item.RequesterUserName = avRequest.Employee.UserName;
 
                 // The newest approval by CreationTime decides the row's status. A request with no
-                // approvals left by the State filter gives null here.
+                // approvals left by the State filter has none of the asked state and is left out.
                 var lastApprove = avRequest.WorkflowRequestApprovals.OrderByDescending(x => x.CreationTime).FirstOrDefault();
+
+                if (lastApprove == null)
+                    continue;
 
                 if (lastApprove.State == RequestState.Approved)
                 {
@@ -97,9 +113,7 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
                 }
                 else
                 {
-                    // Uses the last approval in loaded order, which may differ from the newest one
-                    // by CreationTime.
-                    item.Status = avRequest.WorkflowRequestApprovals.Last().State;
+                    item.Status = lastApprove.State;
 
                     item.ApprovedOverTimeData = "";
                 }
